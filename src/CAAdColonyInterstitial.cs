@@ -1,0 +1,133 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+
+
+class CAAdColonyInterstitial : AdNetwork
+{
+    // Reference link 
+    //https://github.com/AdColony/AdColony-Unity-SDK-3
+
+    private AdColony.InterstitialAd Ad = null;
+    private AdColony.AdOptions adOptions = null;
+    private string interstitialZoneID = null;
+
+    public override IEnumerator initialize(string gameObjectName, string uniqueDeviceID, bool userConsent = true)
+    {
+        myProfiler = new CodeProfiler();
+        myProfiler.Start(this.GetType().Name, "initialize");
+
+        // Assigning Event Callbacks
+        AdColony.Ads.OnRequestInterstitial += HandleOnRequestInterstitial;
+        AdColony.Ads.OnRequestInterstitialFailedWithZone += HandleOnRequestInterstitialFailedWithZone;
+        AdColony.Ads.OnOpened += HandleOnOpened;
+        AdColony.Ads.OnClosed += HandleOnClosed;
+        AdColony.Ads.OnExpiring += HandleOnExpiring;
+        AdColony.Ads.OnClicked += HandleOnClicked;
+
+        interstitialZoneID = adIDs["adUnitID"];
+        string rewardedZoneID = adIDs["extraID_1"];
+
+        CAAdColonyManager.Instance.initialize(adIDs["appID"], interstitialZoneID, rewardedZoneID, userConsent);
+
+        adOptions = new AdColony.AdOptions();
+        adOptions.ShowPrePopup = false;
+        adOptions.ShowPostPopup = false;
+
+        yield return "success";
+    }
+
+    public override void requestAd(PlaceholderName placeholder = PlaceholderName.None)
+    {
+        myProfiler.Start(this.GetType().Name, "requestAd ");
+        AdColony.Ads.RequestInterstitialAd(interstitialZoneID, adOptions);
+        isAdLoaded = RequestState.Requested;
+    }
+
+    public override bool showAd()
+    {
+        if (Ad != null && isAdLoaded == RequestState.Completed)
+        {
+            myProfiler.Start(this.GetType().Name, "showAd");
+            AdColony.Ads.ShowAd(Ad);
+            Ad = null;
+            return true;
+        }
+        return false;
+
+    }
+
+    public override bool isAdAvailable(PlaceholderName placeholder = PlaceholderName.None)
+    {
+        //Computes an intern state showing if an ad is loaded.
+        if (isAdLoaded != RequestState.Completed)
+        {
+            return false;
+        }
+        return true;
+    }
+
+    public override  void setUserConsent(bool userConsent)
+    {
+      
+    }
+
+    // Below functions ... these are the Event functions
+    public void HandleOnRequestInterstitial(AdColony.InterstitialAd ad_)
+    {
+
+        if (ad_.ZoneId == interstitialZoneID)
+        {
+            Ad = ad_;
+            isAdLoaded = RequestState.Completed;
+            ObveRia.Instance.onAdLoadSuccess(AdNetworkName.ADCOLONY, AdFormat.INTERSTITIAL);
+        }
+
+    }
+    public void HandleOnRequestInterstitialFailedWithZone(string zoneId)
+    {
+
+        if (zoneId == interstitialZoneID)
+        {
+            isAdLoaded = RequestState.Failed;
+            ObveRia.Instance.onAdLoadFailed(AdNetworkName.ADCOLONY, AdFormat.INTERSTITIAL);
+        }
+    }
+    public void HandleOnOpened(AdColony.InterstitialAd ad_)
+    {
+
+        if (ad_.ZoneId == interstitialZoneID)
+        {
+            ObveRia.Instance.onAdShowSuccess(AdNetworkName.ADCOLONY, AdFormat.INTERSTITIAL);
+
+        }
+
+    }
+    public void HandleOnClosed(AdColony.InterstitialAd ad_)
+    {
+
+        if (ad_.ZoneId == interstitialZoneID)
+        {
+            ObveRia.Instance.onAdClosed(AdNetworkName.ADCOLONY, AdFormat.INTERSTITIAL);
+        }
+
+    }
+    public void HandleOnExpiring (AdColony.InterstitialAd ad_) {
+
+        if (ad_.ZoneId == interstitialZoneID)
+        {
+            Ad = null;
+      
+
+        }
+    }
+    public void HandleOnClicked (AdColony.InterstitialAd ad_) {
+
+        if (ad_.ZoneId == interstitialZoneID)
+        {
+            ObveRia.Instance.onAdClick(AdNetworkName.ADCOLONY, AdFormat.INTERSTITIAL);
+        }
+    }
+
+}

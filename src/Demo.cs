@@ -1,0 +1,15 @@
+/*
+ * Shows the cross-promotion ad button once, when this component starts.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Advertisements;
+
+public class Demo : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        CPPlugin.instance.ShowAdButton();
+    }
+}

@@ -1,0 +1,10 @@
+//filename=PlayerPrefDelete.cs
+using UnityEngine;
+
+public class PlayerPrefDelete : MonoBehaviour
+{
+    void Start()
+    {
+        PlayerPrefs.DeleteAll();
+    }
+}

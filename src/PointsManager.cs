@@ -1,0 +1,10 @@
+//filename=PointsManager.cs
+using UnityEngine;
+
+public class PointsManager : MonoBehaviour
+{
+    public int track;
+    public GameObject[] waypoints;
+    public GameObject[] playerSpawnPoints;
+    public GameObject[] opponentSpawnPoints;
+}

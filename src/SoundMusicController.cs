@@ -1,0 +1,16 @@
+//filename=SoundMusicController.cs
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class SoundMusicController : MonoBehaviour
+{
+    public AudioSource music_source;
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+
+}

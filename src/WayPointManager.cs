@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WayPointManager : MonoBehaviour {
+
+	public GameObject[] way_points;
+}

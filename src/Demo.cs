@@ -4,6 +4,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
+using ConsoliDLL;
 
 public class Demo : MonoBehaviour
 {

@@ -63,6 +63,9 @@ public class LevelRewardedVideo : MonoBehaviour
         }
         
         ObveRia.onRewardedVideoAdCompletedEvent += GiveReward;
+        ObveRia.onRewardedVideoAdLoadedEvent += onRewardedVideoLoad;
+        ObveRia.onRewardedVideoAdFailedEvent += onRewardedVideoFail;
+        ObveRia.onRewardedVideoAdFailedToShowEvent += onRewardedVideoFailToShow;
 
     }
     public void LockLevelRVPanel(bool shouldOpen)
@@ -91,5 +94,8 @@ public class LevelRewardedVideo : MonoBehaviour
     private void OnDisable()
     {
         ObveRia.onRewardedVideoAdCompletedEvent -= GiveReward;
+        ObveRia.onRewardedVideoAdLoadedEvent -= onRewardedVideoLoad;
+        ObveRia.onRewardedVideoAdFailedEvent -= onRewardedVideoFail;
+        ObveRia.onRewardedVideoAdFailedToShowEvent -= onRewardedVideoFailToShow;
     }
 }

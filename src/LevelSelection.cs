@@ -31,7 +31,7 @@ public class LevelSelection : MonoBehaviour
         currentLevelScreen(level);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UI_Navigation:Level_Selection_Screen:Screen_Open", 0f);
     }
-    private void Disable()
+    private void OnDisable()
     {
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("UI_Navigation:Level_Selection_Screen:Screen_Closed", 0f);
     }

@@ -14,6 +14,11 @@ public class PluginsInitialization : MonoBehaviour
     public static bool isRewarded;
     public static bool isConsent;
 
+    public enum enumProviderss
+    {
+        obveria = 4
+    }
+
     /// <summary>
     /// Backed by the PlayerPrefs key "RemoveAds" as 1 or 0, so removing ads persists across
     /// sessions; a missing key reads as false.

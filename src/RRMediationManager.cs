@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using ObveRia_Internal;
 
 public class RRMediationManager : MediationManager {
 

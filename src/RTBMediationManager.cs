@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using ObveRia_Internal;
 
 public class RTBMediationManager : MediationManager {
     public RTBMediationManager(string gameObjectName, string uniqueDeviceID, CAScene[] scenesArray, bool isHideAds, bool isCOPPA, bool userConsent) {

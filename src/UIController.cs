@@ -317,6 +317,9 @@ public class UIController : MonoBehaviour
 			ObveRia.Instance.LoadRewarded (5);
 
         ObveRia.onRewardedVideoAdCompletedEvent += GiveReward;
+        ObveRia.onRewardedVideoAdLoadedEvent += onRewardedVideoLoad;
+        ObveRia.onRewardedVideoAdFailedEvent += onRewardedVideoFail;
+        ObveRia.onRewardedVideoAdFailedToShowEvent += onRewardedVideoFailToShow;
     }
 
 
@@ -342,6 +345,9 @@ public class UIController : MonoBehaviour
     private void OnDisable()
     {
         ObveRia.onRewardedVideoAdCompletedEvent -= GiveReward;
+        ObveRia.onRewardedVideoAdLoadedEvent -= onRewardedVideoLoad;
+        ObveRia.onRewardedVideoAdFailedEvent -= onRewardedVideoFail;
+        ObveRia.onRewardedVideoAdFailedToShowEvent -= onRewardedVideoFailToShow;
 
     }
 }

@@ -84,7 +84,7 @@ public class UserConsent : MonoBehaviour
         PluginsInitialization.isConsent = false;
         ObveRia.Instance.initialize(false);
         gameObject.SetActive(false);
-        PlayerPrefs.SetInt("UserConsent", 0);
+        PlayerPrefs.SetInt("UserConsent", 1);
         PlayerPrefs.SetInt("IsInitialize", 0);
         Invoke("switchScreen", 5f);
         GameAnalytics.NewDesignEvent("UI_Navigation:GDPR_Consent_Screen:UserConsent_No_BtnClick");

@@ -14,7 +14,7 @@ public class m_BikePhysics : MonoBehaviour
     public float maxSteerAngle;
     void OnEnable()
     {
-        
+        SetupRigidbody();
     }
     /// <summary>
     /// Moves the centre of mass, freezes Z rotation and caps spin at 2 radians per second.

@@ -1,0 +1,10 @@
+public enum BannerPosition
+{
+    Top,
+    Bottom,
+    Center,
+    BottomLeft,
+    BottomRight,
+    TopLeft,
+    TopRight
+}

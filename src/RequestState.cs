@@ -1,0 +1,8 @@
+public enum RequestState
+{
+    Idle,
+    Requested,
+    Completed,
+    Failed,
+    TimedOut
+}

@@ -529,10 +529,10 @@ public static class Scenes
         GameObject obstacles = spawner.obstacles[t] = Obj("Obstacles", track, false);
         for (int k = 3; k < count; k += 3)
         {
-            // In the middle of the straight between two checkpoints, where bikes ride.
+            // On the straight between two checkpoints, where bikes ride.
             GameObject obstacle = Obj("Obstacle" + k, obstacles, true, "obstacles");
-            obstacle.transform.position = (at(k - 0.5f) + at(k + 0.5f)) / 2f;
-            Add<Collider>(obstacle).radius = 1.5f;
+            obstacle.transform.position = at(k - 0.5f) * 0.25f + at(k + 0.5f) * 0.75f;
+            Add<Collider>(obstacle).radius = 2f;
             Add<HurdleDetector>(obstacle);
         }
     }
@@ -543,7 +543,7 @@ public static class Scenes
         zone.transform.position = position;
         Collider trigger = Add<Collider>(zone);
         trigger.isTrigger = true;
-        trigger.radius = 10f;
+        trigger.radius = 5f;
     }
 
     // The parts every bike has: its drive, a solid body, an engine sound and a rider with a stick.
@@ -558,6 +558,7 @@ public static class Scenes
         Add<AudioSource>(bike);
         Add<CheckPointController>(bike);
         BikeAnimation rider = Add<BikeAnimation>(Obj("Rider", bike));
+        rider.transform.localPosition = new Vector3(0f, 1f, 0.2f);
         rider.stick = Obj("Stick", rider.gameObject).transform;
         return bike;
     }
@@ -587,12 +588,13 @@ public static class Scenes
         physics.maxSpeed = 3000f;
         physics.maxSteerAngle = 30f;
         GameObject stickPosition = Obj("StickPosition", bike);
-        stickPosition.transform.localPosition = new Vector3(0f, 1.5f, 1.5f);
+        stickPosition.transform.localPosition = new Vector3(0f, 0.5f, 2f);
         Add<StickPosition>(stickPosition);
         GameObject holder = Obj("StickHolder", bike);
         Add<StickBehavior>(holder);
         Add<Rigidbody>(Obj("HeldStick", holder)).isKinematic = true;
         RearLookAt mirror = Add<RearLookAt>(Obj("RearView", bike));
+        mirror.transform.localPosition = new Vector3(0f, 1.2f, -0.5f);
         mirror.target = bike.GetComponentInChildren<BikeAnimation>().transform;
         mirror.position = new Vector3(0f, 0.5f, 0f);
         Engine.Prefab(bike);

@@ -29,7 +29,7 @@ public class BikeControl : MonoBehaviour
     public float steerAmount;
     public float speed;
     public float acceleration = 8f;
-    public float brakePower = 20f;
+    public float brakePower = 10f;
     public float nitroBoost = 1.3f;
     public float wheelBase = 1.5f;
 

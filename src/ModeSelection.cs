@@ -118,7 +118,7 @@ public class ModeSelection : MonoBehaviour
         }
         else if (name == "2")
         {
-            if(modeNumber == 1)
+            if(modeNumber == 1 || PlayerPrefs.GetInt("ModeUnlock") == 1)
             {
                 selected_mode = 2; GameAnalyticsSDK.GameAnalytics.NewDesignEvent("ModeSelection 2");
             }

@@ -44,6 +44,8 @@ public sealed class Launch : IDisposable
             }
         }
         AdStandIns.NoFill.Clear();
+        // The last launch quits, keeping its prefs.
+        PlayerPrefs.Save();
         Host.Launch(Prefs);
     }
 
@@ -61,9 +63,8 @@ public sealed class Launch : IDisposable
     }
 
     // From the main menu through the selection screens into a race, as a player taps.
-    public void ToRace(int level = 0, int mode = 0, int track = 0)
+    public static void ToRace(int level = 0, int mode = 0, int track = 0)
     {
-        ToMainMenu();
         Tap("MainMenu", "btnEvents", "play");
         Tap("VehicleSelection", "btnEvent", "play");
         if (mode == 2)
@@ -81,12 +82,14 @@ public sealed class Launch : IDisposable
         TrackSelection.track2 = track == 2 ? 2 : 0;
         Tap("TrackSelection", "btnEvents", track.ToString());
         Tap("TrackSelection", "btnEvents", "select");
+        Engine.Frame();
         Assert.Equal("GamePlay", Engine.SceneName);
     }
 
-    // A call as a button makes it, and the frame it happens in.
+    // A call as a button makes it, between frames: a screen that has just loaded has started.
     public static void Tap(string objectName, string method, params string[] args)
     {
+        Engine.Frame();
         Host.Call(objectName, method, args);
         Engine.Frame();
     }
@@ -104,6 +107,7 @@ public sealed class Launch : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        PlayerPrefs.Save();
         File.Delete(Prefs);
     }
 }

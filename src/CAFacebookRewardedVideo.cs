@@ -3,7 +3,8 @@
  * new RewardedVideoAd, attaches the handlers, starts loading and sets isAdLoaded to Requested. The
  * load and failure handlers set it to Completed or Failed and report to ObveRia, and
  * isAdAvailable is true only after a completed load. Impression, click and close events are
- * forwarded under FACEBOOKREWARDEDVIDEO with the REWARDED format.
+ * forwarded under FACEBOOKREWARDEDVIDEO with the REWARDED format, and a video watched to the end
+ * as the completed rewarded video.
  */
 using System.Collections;
 using UnityEngine;
@@ -32,6 +33,7 @@ public class CAFacebookRewardedVideo : AdNetwork
         this.rewardedVideoAd.RewardedVideoAdWillLogImpression += HandleRewardedVideoAdWillLogImpression;
         this.rewardedVideoAd.RewardedVideoAdDidClick += HandleRewardedVideoAdDidClick;
         this.rewardedVideoAd.RewardedVideoAdDidClose += HandlerewardedVideoAdDidClose;
+        this.rewardedVideoAd.RewardedVideoAdComplete += HandleRewardedVideoAdComplete;
         // Calling the load method.
         this.rewardedVideoAd.LoadAd();
         isAdLoaded = RequestState.Requested;
@@ -78,6 +80,11 @@ public class CAFacebookRewardedVideo : AdNetwork
     public void HandlerewardedVideoAdDidClose()
     {
         ObveRia.Instance.onAdClosed(AdNetworkName.FACEBOOKREWARDEDVIDEO, AdFormat.REWARDED);
+    }
+
+    public void HandleRewardedVideoAdComplete()
+    {
+        ObveRia.Instance.onRewardedVideoAdCompleted(AdNetworkName.FACEBOOKREWARDEDVIDEO);
     }
 
     public void HandleRewardedVideoAdDidClick()

@@ -32,7 +32,7 @@ public class RTBManager
     public void fetchAdNetworkFromAPI(int sceneIndex, AdFormat requestedAdType)
     {
         RequestState requestState = sceneList[sceneIndex].getSceneState(requestedAdType);
-        if (requestState == RequestState.Idle || requestState == RequestState.Failed || requestState == RequestState.TimedOut)
+        if (requestState != RequestState.Requested)
         {
             getRTBAdNetwork(sceneIndex, requestedAdType);
         }

@@ -1,9 +1,7 @@
 // Stand-in for the Audience Network SDK (AudienceNetwork.AdView, AdSize, AdPosition): a banner for
-// one placement. LoadAd answers on a later frame, filled unless "AudienceNetwork" is in
-// AdStandIns.NoFill. Show puts a loaded banner on screen at the given position and returns true
-// (false while nothing is loaded); Dispose takes it off the screen for good.
+// one placement. Show puts a loaded banner on screen at the given position and returns true (false
+// while nothing is loaded); Dispose takes it off the screen for good.
 using System;
-using UnityEngine;
 
 namespace AudienceNetwork
 {
@@ -20,13 +18,9 @@ namespace AudienceNetwork
         BOTTOM
     }
 
-    public class AdView : IDisposable
+    public class AdView : Ad
     {
-        readonly string placementId;
         readonly AdSize size;
-        GameObject handler;
-        bool loaded;
-        bool disposed;
 
         public event Action AdViewDidLoad;
         public event Action<string> AdViewDidFailWithError;
@@ -35,63 +29,32 @@ namespace AudienceNetwork
         public event Action AdViewDidClick;
 #pragma warning restore CS0067
 
-        public AdView(string placementId, AdSize size)
+        public AdView(string placementId, AdSize size) : base(placementId)
         {
-            this.placementId = placementId;
             this.size = size;
-        }
-
-        public void Register(GameObject gameObject)
-        {
-            handler = gameObject;
         }
 
         public void LoadAd()
         {
-            if (disposed)
-            {
-                return;
-            }
-            bool fills = Dispatch.Fills;
-            Dispatch.Later(() =>
-            {
-                if (disposed || !Dispatch.Reaches(handler))
-                {
-                    return;
-                }
-                if (fills)
-                {
-                    loaded = true;
-                    Dispatch.Print(placementId, "loaded");
-                    AdViewDidLoad?.Invoke();
-                }
-                else
-                {
-                    Dispatch.Print(placementId, "failed to load (no fill)");
-                    AdViewDidFailWithError?.Invoke(Dispatch.NoFillError);
-                }
-            });
+            Load(AdViewDidLoad, AdViewDidFailWithError);
         }
 
         public bool Show(AdPosition position)
         {
-            if (!loaded || disposed)
+            if (loaded)
             {
-                return false;
+                Print("shown (" + position + ", " + size + ")");
             }
-            Dispatch.Print(placementId, "shown (" + position + ", " + size + ")");
-            return true;
+            return loaded;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            if (disposed)
+            if (loaded)
             {
-                return;
+                Print("hidden");
             }
-            disposed = true;
-            loaded = false;
-            Dispatch.Print(placementId, "hidden");
+            base.Dispose();
         }
     }
 }

@@ -1,17 +1,14 @@
 // Stand-in for the Audience Network SDK (AudienceNetwork.NativeAd, AdChoices): a native ad for one
-// placement whose texts the game lays out itself. LoadAd answers on a later frame, filled unless
-// "AudienceNetwork" is in AdStandIns.NoFill; a loaded ad answers its texts (stand-in texts naming
-// the placement), before that they are null. The ad counts as false once disposed.
+// placement whose texts the game lays out itself. A loaded ad answers its texts (stand-in texts
+// naming the placement), before that they are null. The ad counts as false once disposed.
 using System;
 using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public class NativeAd : IDisposable
+    public class NativeAd : Ad
     {
         readonly string placementId;
-        GameObject handler;
-        bool loaded;
         bool disposed;
 
         public event Action NativeAdDidLoad;
@@ -21,78 +18,37 @@ namespace AudienceNetwork
         public event Action NativeAdDidClick;
 #pragma warning restore CS0067
 
-        public NativeAd(string placementId)
+        public NativeAd(string placementId) : base(placementId)
         {
             this.placementId = placementId;
         }
 
-        public string AdvertiserName
-        {
-            get { return loaded ? "Stand-in advertiser (" + placementId + ")" : null; }
-        }
-
-        public string SocialContext
-        {
-            get { return loaded ? "Stand-in social context (" + placementId + ")" : null; }
-        }
-
-        public string Body
-        {
-            get { return loaded ? "Stand-in native ad body for placement " + placementId : null; }
-        }
-
-        public string SponsoredTranslation
-        {
-            get { return loaded ? "Sponsored" : null; }
-        }
-
-        public string CallToAction
-        {
-            get { return loaded ? "Install Now" : null; }
-        }
+        public string AdvertiserName { get { return loaded ? "Stand-in advertiser (" + placementId + ")" : null; } }
+        public string SocialContext { get { return loaded ? "Stand-in social context (" + placementId + ")" : null; } }
+        public string Body { get { return loaded ? "Stand-in native ad body for placement " + placementId : null; } }
+        public string SponsoredTranslation { get { return loaded ? "Sponsored" : null; } }
+        public string CallToAction { get { return loaded ? "Install Now" : null; } }
 
         public void RegisterGameObject(GameObject gameObject)
         {
-            handler = gameObject;
+            Register(gameObject);
         }
 
         public void LoadAd()
         {
-            if (disposed)
-            {
-                return;
-            }
-            bool fills = Dispatch.Fills;
-            Dispatch.Later(() =>
-            {
-                if (disposed || !Dispatch.Reaches(handler))
-                {
-                    return;
-                }
-                if (fills)
-                {
-                    loaded = true;
-                    Dispatch.Print(placementId, "loaded");
-                    NativeAdDidLoad?.Invoke();
-                }
-                else
-                {
-                    Dispatch.Print(placementId, "failed to load (no fill)");
-                    NativeAdDidFailWithError?.Invoke(Dispatch.NoFillError);
-                }
-            });
+            Load(NativeAdDidLoad, NativeAdDidFailWithError);
         }
 
-        // The views a tap on which would count as a tap on the ad (any may be null). Nobody taps the
-        // stand-in's ads, so it keeps nothing.
+        // The views a tap on which would count as a tap on the ad. Nobody taps the stand-in's ads,
+        // so it keeps nothing.
         public void RegisterGameObjectsForInteraction(RectTransform mediaView, RectTransform callToActionButton, RectTransform iconImage)
         {
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             disposed = true;
-            loaded = false;
+            base.Dispose();
         }
 
         public static implicit operator bool(NativeAd ad)

@@ -1,86 +1,116 @@
-// Stand-in for SimpleJSON (namespace SimpleJSON): a small mutable JSON tree (JSONNode, JSONClass)
-// whose text is read and written by System.Text.Json. A key or index that is not there gives a
-// node that compares equal to null, reads as null, 0 or empty, and adds itself to its parent once
-// it is given a value (node["key"].AsInt = 5, node["a"]["b"] = "c").
-using System;
-using System.Collections.Generic;
+// Stand-in for SimpleJSON (namespace SimpleJSON): JSONNode and JSONClass over a
+// System.Text.Json.Nodes tree, which does the parsing and writing. A key or index that is not there
+// gives a node that compares equal to null, reads as null or 0, and adds itself to its parent once
+// it is given a value (node["key"].AsInt = 5).
 using System.Globalization;
-using System.IO;
-using System.Text;
-using System.Text.Encodings.Web;
-using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace SimpleJSON
 {
     public class JSONNode
     {
-        internal JSONNode()
+        internal JsonNode node;
+        readonly JSONNode parent;
+        readonly string key;
+        readonly int index;
+
+        internal JSONNode(JsonNode node, JSONNode parent = null, string key = null, int index = -1)
         {
+            this.node = node;
+            this.parent = parent;
+            this.key = key;
+            this.index = index;
         }
 
-        public virtual JSONNode this[string key]
+        public JSONNode this[string key]
         {
-            get { return new JSONMissing(this, key); }
-            set { }
+            get
+            {
+                JsonNode child = null;
+                (node as JsonObject)?.TryGetPropertyValue(key, out child);
+                return new JSONNode(child, this, key);
+            }
+            set { new JSONNode(null, this, key).Set(value?.node); }
         }
 
-        public virtual JSONNode this[int index]
+        public JSONNode this[int index]
         {
-            get { return new JSONMissing(this, index); }
-            set { }
+            get
+            {
+                JsonArray array = node as JsonArray;
+                return new JSONNode(array != null && index >= 0 && index < array.Count ? array[index] : null, this, null, index);
+            }
+            set { new JSONNode(null, this, null, index).Set(value?.node); }
         }
 
-        public virtual int Count
+        public int Count
         {
-            get { return 0; }
+            get { return node is JsonObject o ? o.Count : node is JsonArray a ? a.Count : 0; }
         }
 
-        // The text of a string, number or boolean; null for a missing node or JSON null; the JSON of
-        // an object or array.
-        internal virtual string Value
-        {
-            get { return ToString(); }
-        }
-
-        public virtual int AsInt
+        public int AsInt
         {
             get
             {
                 double number;
                 return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (int)number : 0;
             }
-            set { }
+            set { Set(JsonValue.Create(value)); }
         }
 
-        internal virtual bool IsNull
+        // The text of a string; the JSON of anything else; null when missing.
+        string Value
         {
-            get { return false; }
+            get
+            {
+                string text;
+                return node is JsonValue v && v.TryGetValue(out text) ? text : node?.ToJsonString();
+            }
+        }
+
+        // Puts a value in this node's place in its parent, making the parent an object or an array
+        // first if it was missing.
+        void Set(JsonNode value)
+        {
+            value = value?.Parent == null ? value : value.DeepClone();
+            if (parent != null)
+            {
+                if (parent.node == null)
+                {
+                    parent.Set(key != null ? new JsonObject() : (JsonNode)new JsonArray());
+                }
+                if (key != null)
+                {
+                    parent.node.AsObject()[key] = value;
+                }
+                else if (index < parent.node.AsArray().Count)
+                {
+                    parent.node.AsArray()[index] = value;
+                }
+                else
+                {
+                    parent.node.AsArray().Add(value);
+                }
+            }
+            node = value;
         }
 
         public static implicit operator JSONNode(string s)
         {
-            return s == null ? JSONData.Null() : JSONData.Text(s);
+            return new JSONNode(s == null ? null : JsonValue.Create(s));
         }
 
-        public static implicit operator string(JSONNode node)
+        public static implicit operator string(JSONNode n)
         {
-            return ReferenceEquals(node, null) ? null : node.Value;
+            return ReferenceEquals(n, null) ? null : n.Value;
         }
 
         // A missing node and JSON null equal null.
         public static bool operator ==(JSONNode a, object b)
         {
-            bool aNull = ReferenceEquals(a, null) || a.IsNull;
-            bool bNull = ReferenceEquals(b, null) || (b is JSONNode node && node.IsNull);
-            if (aNull || bNull)
-            {
-                return aNull && bNull;
-            }
-            if (ReferenceEquals(a, b))
-            {
-                return true;
-            }
-            return b is string s && a is JSONData && a.Value == s;
+            bool aNull = ReferenceEquals(a, null) || a.node == null;
+            bool bNull = ReferenceEquals(b, null) || b is JSONNode n && n.node == null;
+            return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
 
         public static bool operator !=(JSONNode a, object b)
@@ -100,346 +130,24 @@ namespace SimpleJSON
 
         public override string ToString()
         {
-            using (MemoryStream stream = new MemoryStream())
-            {
-                using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-                {
-                    Write(writer);
-                }
-                return Encoding.UTF8.GetString(stream.ToArray());
-            }
+            return node == null ? "" : node.ToJsonString();
         }
 
-        internal virtual void Write(Utf8JsonWriter writer)
-        {
-            writer.WriteNullValue();
-        }
-
-        // Blank text gives null; text that is not JSON throws, as a parser does.
         public static JSONNode Parse(string aJSON)
         {
-            if (string.IsNullOrWhiteSpace(aJSON))
-            {
-                return null;
-            }
-            using (JsonDocument document = JsonDocument.Parse(aJSON))
-            {
-                return From(document.RootElement);
-            }
-        }
-
-        static JSONNode From(JsonElement element)
-        {
-            switch (element.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    JSONClass obj = new JSONClass();
-                    foreach (JsonProperty property in element.EnumerateObject())
-                    {
-                        obj.Add(property.Name, From(property.Value));
-                    }
-                    return obj;
-                case JsonValueKind.Array:
-                    JSONArray array = new JSONArray();
-                    foreach (JsonElement item in element.EnumerateArray())
-                    {
-                        array.Add(From(item));
-                    }
-                    return array;
-                case JsonValueKind.String:
-                    return JSONData.Text(element.GetString());
-                case JsonValueKind.Number:
-                    return JSONData.Number(element.GetRawText());
-                case JsonValueKind.True:
-                case JsonValueKind.False:
-                    return JSONData.Boolean(element.GetBoolean());
-                default:
-                    return JSONData.Null();
-            }
+            return string.IsNullOrWhiteSpace(aJSON) ? null : new JSONNode(JsonNode.Parse(aJSON));
         }
     }
 
     public class JSONClass : JSONNode
     {
-        readonly List<KeyValuePair<string, JSONNode>> entries = new List<KeyValuePair<string, JSONNode>>();
-
-        int IndexOf(string key)
+        public JSONClass() : base(new JsonObject())
         {
-            return entries.FindIndex(e => e.Key == key);
         }
 
-        public override JSONNode this[string key]
+        public void Add(string aKey, JSONNode aItem)
         {
-            get
-            {
-                int i = IndexOf(key);
-                return i >= 0 ? entries[i].Value : new JSONMissing(this, key);
-            }
-            set { Add(key, value); }
-        }
-
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < entries.Count ? entries[index].Value : new JSONMissing(this, index); }
-            set
-            {
-                if (index >= 0 && index < entries.Count)
-                {
-                    entries[index] = new KeyValuePair<string, JSONNode>(entries[index].Key, OrNull(value));
-                }
-            }
-        }
-
-        public override int Count
-        {
-            get { return entries.Count; }
-        }
-
-        // Adds the key, or gives an existing key the new value.
-        public void Add(string key, JSONNode value)
-        {
-            int i = IndexOf(key);
-            if (i >= 0)
-            {
-                entries[i] = new KeyValuePair<string, JSONNode>(key, OrNull(value));
-            }
-            else
-            {
-                entries.Add(new KeyValuePair<string, JSONNode>(key, OrNull(value)));
-            }
-        }
-
-        internal static JSONNode OrNull(JSONNode value)
-        {
-            return ReferenceEquals(value, null) || value is JSONMissing ? JSONData.Null() : value;
-        }
-
-        internal override void Write(Utf8JsonWriter writer)
-        {
-            writer.WriteStartObject();
-            foreach (KeyValuePair<string, JSONNode> entry in entries)
-            {
-                writer.WritePropertyName(entry.Key);
-                entry.Value.Write(writer);
-            }
-            writer.WriteEndObject();
-        }
-    }
-
-    internal sealed class JSONArray : JSONNode
-    {
-        readonly List<JSONNode> items = new List<JSONNode>();
-
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < items.Count ? items[index] : new JSONMissing(this, index); }
-            set
-            {
-                if (index >= 0 && index < items.Count)
-                {
-                    items[index] = JSONClass.OrNull(value);
-                }
-                else
-                {
-                    Add(value);
-                }
-            }
-        }
-
-        public override int Count
-        {
-            get { return items.Count; }
-        }
-
-        internal void Add(JSONNode value)
-        {
-            items.Add(JSONClass.OrNull(value));
-        }
-
-        internal override void Write(Utf8JsonWriter writer)
-        {
-            writer.WriteStartArray();
-            foreach (JSONNode item in items)
-            {
-                item.Write(writer);
-            }
-            writer.WriteEndArray();
-        }
-    }
-
-    // A string, number, boolean or null.
-    internal sealed class JSONData : JSONNode
-    {
-        enum Kind
-        {
-            Null,
-            String,
-            Number,
-            Boolean
-        }
-
-        Kind kind;
-        string text;
-
-        JSONData(Kind kind, string text)
-        {
-            this.kind = kind;
-            this.text = text;
-        }
-
-        internal static JSONData Null()
-        {
-            return new JSONData(Kind.Null, null);
-        }
-
-        internal static JSONData Text(string s)
-        {
-            return new JSONData(Kind.String, s);
-        }
-
-        internal static JSONData Number(string raw)
-        {
-            return new JSONData(Kind.Number, raw);
-        }
-
-        internal static JSONData Boolean(bool b)
-        {
-            return new JSONData(Kind.Boolean, b ? "true" : "false");
-        }
-
-        internal override string Value
-        {
-            get { return text; }
-        }
-
-        internal override bool IsNull
-        {
-            get { return kind == Kind.Null; }
-        }
-
-        public override int AsInt
-        {
-            get { return base.AsInt; }
-            set
-            {
-                kind = Kind.Number;
-                text = value.ToString(CultureInfo.InvariantCulture);
-            }
-        }
-
-        internal override void Write(Utf8JsonWriter writer)
-        {
-            switch (kind)
-            {
-                case Kind.String:
-                    writer.WriteStringValue(text);
-                    break;
-                case Kind.Number:
-                    writer.WriteRawValue(text);
-                    break;
-                case Kind.Boolean:
-                    writer.WriteBooleanValue(text == "true");
-                    break;
-                default:
-                    writer.WriteNullValue();
-                    break;
-            }
-        }
-    }
-
-    // A key or index that is not there. Giving it a value puts the value into its parent (a missing
-    // parent puts itself into its own parent first, as an object or array).
-    internal sealed class JSONMissing : JSONNode
-    {
-        readonly JSONNode parent;
-        readonly string key;
-        readonly int index;
-        JSONNode placed;
-
-        internal JSONMissing(JSONNode parent, string key)
-        {
-            this.parent = parent;
-            this.key = key;
-            index = -1;
-        }
-
-        internal JSONMissing(JSONNode parent, int index)
-        {
-            this.parent = parent;
-            this.index = index;
-        }
-
-        internal override bool IsNull
-        {
-            get { return placed == null; }
-        }
-
-        internal override string Value
-        {
-            get { return placed == null ? null : placed.Value; }
-        }
-
-        public override int Count
-        {
-            get { return placed == null ? 0 : placed.Count; }
-        }
-
-        public override JSONNode this[string k]
-        {
-            get { return placed == null ? new JSONMissing(this, k) : placed[k]; }
-            set { Place(placed ?? new JSONClass())[k] = value; }
-        }
-
-        public override JSONNode this[int i]
-        {
-            get { return placed == null ? new JSONMissing(this, i) : placed[i]; }
-            set { Place(placed ?? new JSONArray())[i] = value; }
-        }
-
-        public override int AsInt
-        {
-            get { return placed == null ? 0 : placed.AsInt; }
-            set
-            {
-                JSONData number = JSONData.Number("0");
-                number.AsInt = value;
-                Place(number);
-            }
-        }
-
-        // Puts the node into the parent under this key or index, once, and answers for it from then on.
-        JSONNode Place(JSONNode node)
-        {
-            if (placed == null || !ReferenceEquals(placed, node))
-            {
-                placed = node;
-                if (key != null)
-                {
-                    parent[key] = node;
-                }
-                else
-                {
-                    parent[index] = node;
-                }
-            }
-            return placed;
-        }
-
-        public override string ToString()
-        {
-            return placed == null ? "" : placed.ToString();
-        }
-
-        internal override void Write(Utf8JsonWriter writer)
-        {
-            if (placed == null)
-            {
-                writer.WriteNullValue();
-            }
-            else
-            {
-                placed.Write(writer);
-            }
+            this[aKey] = aItem;
         }
     }
 

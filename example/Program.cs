@@ -66,11 +66,14 @@ public static class Program
     {
         switch (words[0])
         {
+            // A tap happens between frames: a screen that has just loaded has started first.
             case "call":
+                Engine.Frame();
                 Host.Call(words[1], words[2], words[3..]);
                 Engine.Frame();
                 break;
             case "click":
+                Engine.Frame();
                 Host.Click(words[1]);
                 Engine.Frame();
                 break;

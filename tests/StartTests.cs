@@ -18,18 +18,22 @@ public class StartTests
         }
     }
 
-    [Fact]
-    public void ConsentOkSavesTheAnswerOpensTheMenuAndALaterLaunchSkipsThePanel()
+    [Theory]
+    [InlineData("Ok", 1)]
+    [InlineData("No", 0)]
+    public void TheConsentAnswerIsSavedOpensTheMenuAndALaterLaunchInitializesFromIt(string answer, int consent)
     {
         using (Launch game = new Launch())
         {
             game.Start();
             Launch.Wait(5.1f);
             Assert.NotNull(GameObject.Find("UserConsent"));
-            Host.Call("UserConsent", "Ok");
+            Host.Call("UserConsent", "PrivacyPolicy");
+            Assert.Contains("Application.OpenURL: http://www.gamedeveloper.example/privacypolicy.html", game.Output);
+            Host.Call("UserConsent", answer);
             Assert.True(PluginsInitialization.isPluginInitialized);
-            Assert.Equal(1, PlayerPrefs.GetInt("UserConsent"));
-            Assert.Equal(1, PlayerPrefs.GetInt("IsInitialize"));
+            Assert.Equal(consent == 1, ObveRia.Instance.getMediationManager().userConsent);
+            Assert.Equal(consent, PlayerPrefs.GetInt("IsInitialize"));
             Launch.Wait(4.9f);
             Assert.Equal("Consent", Engine.SceneName);
             Launch.Wait(0.2f);
@@ -39,6 +43,7 @@ public class StartTests
             Launch.Wait(5.1f);
             Assert.Null(GameObject.Find("UserConsent"));
             Assert.True(PluginsInitialization.isPluginInitialized);
+            Assert.Equal(consent == 1, ObveRia.Instance.getMediationManager().userConsent);
             Launch.Wait(5f);
             Assert.Equal("MainMenu", Engine.SceneName);
         }

@@ -151,7 +151,7 @@ public static class Host
         if (button != null)
         {
             // A button shows with its label.
-            text.Append(" <button \"" + go.GetComponentInChildren<Text>().text + "\"" + (button.interactable ? "" : ", not interactable") + ">");
+            text.Append(" <button \"" + go.GetComponentInChildren<Text>().text + "\"" + (button.interactable ? "" : ", not interactable") + (button == Button.selected ? ", selected" : "") + ">");
         }
         text.Append("\n");
         for (int i = 0; i < go.transform.childCount; i++)

@@ -1,10 +1,7 @@
 // Stand-in for the Android Java class com.tsw.zipper (reached through UnityEngine.AndroidJavaClass
 // by ZipUtil): writes and reads real zip files with System.IO.Compression. zip puts each given file
 // (a folder with everything under it) into a new archive under its own name; unzip extracts an
-// archive into a folder, replacing files already there. As the Java methods catch their
-// IOExceptions, a failure prints one line and throws nothing. Prints:
-// "[zipper] zipped <n> files into <zip>" and "[zipper] unzipped <n> entries from <zip> into <dir>".
-using System;
+// archive into a folder, replacing files already there. Each prints one line.
 using System.IO;
 using System.IO.Compression;
 using UnityStandIn;
@@ -17,59 +14,35 @@ namespace com.tsw
     {
         public static void zip(string zipFileName, string[] files)
         {
-            try
+            using (ZipArchive archive = ZipFile.Open(zipFileName, ZipArchiveMode.Create))
             {
-                string folder = Path.GetDirectoryName(Path.GetFullPath(zipFileName));
-                Directory.CreateDirectory(folder);
-                int count = 0;
-                using (FileStream stream = new FileStream(zipFileName, FileMode.Create))
-                using (ZipArchive archive = new ZipArchive(stream, ZipArchiveMode.Create))
+                foreach (string file in files)
                 {
-                    foreach (string file in files ?? new string[0])
-                    {
-                        count += Add(archive, file, Path.GetFileName(Path.TrimEndingDirectorySeparator(file)));
-                    }
+                    Add(archive, file, Path.GetFileName(Path.TrimEndingDirectorySeparator(file)));
                 }
-                Engine.Print("[zipper] zipped " + count + " files into " + zipFileName);
             }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException)
-            {
-                Engine.Print("[zipper] zip " + zipFileName + " failed: " + e.Message);
-            }
+            Engine.Print("[zipper] zipped " + string.Join(", ", files) + " into " + zipFileName);
         }
 
-        static int Add(ZipArchive archive, string path, string entryName)
+        static void Add(ZipArchive archive, string path, string entryName)
         {
             if (Directory.Exists(path))
             {
-                int count = 0;
                 foreach (string child in Directory.GetFileSystemEntries(path))
                 {
-                    count += Add(archive, child, entryName + "/" + Path.GetFileName(child));
+                    Add(archive, child, entryName + "/" + Path.GetFileName(child));
                 }
-                return count;
             }
-            archive.CreateEntryFromFile(path, entryName);
-            return 1;
+            else
+            {
+                archive.CreateEntryFromFile(path, entryName);
+            }
         }
 
         public static void unzip(string zipFilePath, string location)
         {
-            try
-            {
-                Directory.CreateDirectory(location);
-                int count;
-                using (ZipArchive archive = ZipFile.OpenRead(zipFilePath))
-                {
-                    count = archive.Entries.Count;
-                    archive.ExtractToDirectory(location, true);
-                }
-                Engine.Print("[zipper] unzipped " + count + " entries from " + zipFilePath + " into " + location);
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is InvalidDataException)
-            {
-                Engine.Print("[zipper] unzip " + zipFilePath + " failed: " + e.Message);
-            }
+            ZipFile.ExtractToDirectory(zipFilePath, location, true);
+            Engine.Print("[zipper] unzipped " + zipFilePath + " into " + location);
         }
     }
 }

@@ -15,11 +15,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public bool mute;
-        public AudioClip lastPlayed { get; private set; }
 
+        // Nothing plays here.
         public void PlayOneShot(AudioClip clip)
         {
-            lastPlayed = clip;
         }
     }
 

@@ -38,7 +38,7 @@ namespace UnityStandIn
         static int suspended;
         static int pendingScene = -1;
 
-        public static int FrameCount { get; private set; }
+        static int FrameCount { get; set; }
         public static int SceneIndex { get; private set; }
         public static string SceneName { get { return scenes[SceneIndex].Key; } }
         public static bool QuitRequested { get; set; }

@@ -66,7 +66,7 @@ public static class Program
     {
         switch (words[0])
         {
-            // A tap happens between frames: a screen that has just loaded has started first.
+            // A tap or a ride happens between frames: a scene that has just loaded has started first.
             case "call":
                 Engine.Frame();
                 Host.Call(words[1], words[2], words[3..]);
@@ -81,6 +81,7 @@ public static class Program
                 Host.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "ride":
+                Engine.Frame();
                 for (int i = words.Length > 1 ? int.Parse(words[1]) : 1; i > 0; i--)
                 {
                     Console.WriteLine(Host.Ride() ? "reached the checkpoint" : "did not get there");

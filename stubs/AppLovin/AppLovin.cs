@@ -6,6 +6,7 @@
 // DISPLAYEDREWARDED, REWARDAPPROVEDINFO, HIDDENREWARDED, one a frame. Each step prints one line
 // "[AppLovin] interstitial: event" or "[AppLovin] rewarded: event". Consent and age flags are
 // accepted and change nothing.
+using System;
 using UnityEngine;
 using UnityStandIn;
 
@@ -49,19 +50,7 @@ public static class AppLovin
 
     public static void PreloadInterstitial()
     {
-        bool fills = AdStandIns.Fills(AdStandIns.AppLovin);
-        Engine.Later(() =>
-        {
-            if (fills)
-            {
-                interstitialReady = true;
-                Report(Interstitial, "loaded", "LOADEDINTER");
-            }
-            else
-            {
-                Report(Interstitial, "failed to load (no fill)", "LOADINTERFAILED");
-            }
-        });
+        Load(Interstitial, "LOADEDINTER", "LOADINTERFAILED", () => interstitialReady = true);
     }
 
     public static bool HasPreloadedInterstitial()
@@ -71,30 +60,16 @@ public static class AppLovin
 
     public static void ShowInterstitial()
     {
-        if (!interstitialReady)
+        if (interstitialReady)
         {
-            return;
+            interstitialReady = false;
+            Show(Interstitial, "opened", "DISPLAYEDINTER", "closed", "HIDDENINTER");
         }
-        interstitialReady = false;
-        Engine.Later(() => Report(Interstitial, "opened", "DISPLAYEDINTER"), 1);
-        Engine.Later(() => Report(Interstitial, "closed", "HIDDENINTER"), 2);
     }
 
     public static void LoadRewardedInterstitial()
     {
-        bool fills = AdStandIns.Fills(AdStandIns.AppLovin);
-        Engine.Later(() =>
-        {
-            if (fills)
-            {
-                rewardedReady = true;
-                Report(Rewarded, "loaded", "LOADEDREWARDED");
-            }
-            else
-            {
-                Report(Rewarded, "failed to load (no fill)", "LOADREWARDEDFAILED");
-            }
-        });
+        Load(Rewarded, "LOADEDREWARDED", "LOADREWARDEDFAILED", () => rewardedReady = true);
     }
 
     public static bool IsIncentInterstitialReady()
@@ -104,14 +79,34 @@ public static class AppLovin
 
     public static void ShowRewardedInterstitial()
     {
-        if (!rewardedReady)
+        if (rewardedReady)
         {
-            return;
+            rewardedReady = false;
+            Show(Rewarded, "opened", "DISPLAYEDREWARDED", "rewarded", "REWARDAPPROVEDINFO", "closed", "HIDDENREWARDED");
         }
-        rewardedReady = false;
-        Engine.Later(() => Report(Rewarded, "opened", "DISPLAYEDREWARDED"), 1);
-        Engine.Later(() => Report(Rewarded, "rewarded", "REWARDAPPROVEDINFO"), 2);
-        Engine.Later(() => Report(Rewarded, "closed", "HIDDENREWARDED"), 3);
+    }
+
+    static void Load(string unit, string loaded, string failed, Action ready)
+    {
+        bool fills = AdStandIns.Fills(AdStandIns.AppLovin);
+        Engine.Later(() =>
+        {
+            if (fills)
+            {
+                ready();
+            }
+            Report(unit, fills ? "loaded" : "failed to load (no fill)", fills ? loaded : failed);
+        });
+    }
+
+    // The steps of a show, given as step and event word in turn, one a frame.
+    static void Show(string unit, params string[] steps)
+    {
+        for (int i = 0; i < steps.Length; i += 2)
+        {
+            string ev = steps[i], word = steps[i + 1];
+            Engine.Later(() => Report(unit, ev, word), i / 2 + 1);
+        }
     }
 
     // Prints the step and hands its event word to the listener object, if it is in the scene.

@@ -1,7 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api.BannerView): a banner for one ad
-// unit at a size and screen position. A load answers on a later frame, filled unless "AdMob" is in
-// AdStandIns.NoFill; the banner is on screen once it is loaded and Show has been called (in either
-// order). Destroy takes it off the screen for good.
+// unit at a size and screen position. The banner is on screen once it is loaded and Show has been
+// called (in either order). Destroy takes it off the screen for good.
 using System;
 using GoogleMobileAds.Common;
 
@@ -14,7 +13,6 @@ namespace GoogleMobileAds.Api
         readonly AdPosition position;
         bool loaded;
         bool showRequested;
-        bool onScreen;
         bool destroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -34,65 +32,31 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (destroyed)
+            AdCallbacks.Load(adUnitId, () => destroyed, () =>
             {
-                return;
-            }
-            bool fills = AdCallbacks.Fills;
-            AdCallbacks.Later(() =>
-            {
-                if (destroyed)
-                {
-                    return;
-                }
-                if (fills)
-                {
-                    loaded = true;
-                    AdCallbacks.Print(adUnitId, "loaded");
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                    if (showRequested)
-                    {
-                        PutOnScreen();
-                    }
-                }
-                else
-                {
-                    AdCallbacks.Print(adUnitId, "failed to load (no fill)");
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-            });
+                loaded = true;
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                PutOnScreen();
+            }, e => OnAdFailedToLoad?.Invoke(this, e));
         }
 
         public void Show()
         {
-            if (destroyed)
-            {
-                return;
-            }
             showRequested = true;
-            if (loaded)
-            {
-                PutOnScreen();
-            }
+            PutOnScreen();
         }
 
         void PutOnScreen()
         {
-            if (!onScreen && !destroyed)
+            if (loaded && showRequested && !destroyed)
             {
-                onScreen = true;
                 AdCallbacks.Print(adUnitId, "shown (" + position + ", " + size + ")");
             }
         }
 
         public void Destroy()
         {
-            if (destroyed)
-            {
-                return;
-            }
             destroyed = true;
-            onScreen = false;
             AdCallbacks.Print(adUnitId, "hidden");
         }
     }

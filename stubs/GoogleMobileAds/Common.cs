@@ -2,19 +2,36 @@
 // the ads' callbacks to the game's main thread. Here every callback runs on a later frame, never
 // inside the call that caused it, and each step prints one line "[AdMob] unit: event".
 using System;
+using GoogleMobileAds.Api;
 using UnityStandIn;
 
 namespace GoogleMobileAds.Common
 {
     public static class AdCallbacks
     {
-        // Whether AdMob fills a request made now (the shared stand-in switch, key "AdMob").
-        internal static bool Fills
+        // Answers a load on the next frame, unless the ad is gone by then: filled unless "AdMob"
+        // is in AdStandIns.NoFill.
+        internal static void Load(string unit, Func<bool> gone, Action loaded, Action<AdFailedToLoadEventArgs> failed)
         {
-            get { return AdStandIns.Fills(AdStandIns.AdMob); }
+            bool fills = AdStandIns.Fills(AdStandIns.AdMob);
+            Engine.Later(() =>
+            {
+                if (!gone())
+                {
+                    Print(unit, fills ? "loaded" : "failed to load (no fill)");
+                    if (fills)
+                    {
+                        loaded();
+                    }
+                    else
+                    {
+                        failed(new AdFailedToLoadEventArgs { Message = "No fill" });
+                    }
+                }
+            });
         }
 
-        internal static void Later(Action callback, int frames = 1)
+        internal static void Later(Action callback, int frames)
         {
             Engine.Later(callback, frames);
         }

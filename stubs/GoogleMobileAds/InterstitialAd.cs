@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api.InterstitialAd): a full-screen ad for
-// one ad unit. A load answers on a later frame, filled unless "AdMob" is in AdStandIns.NoFill. A
-// show of a loaded ad opens it on the next frame and closes it on the one after; the ad is used up
-// by the show. A destroyed ad answers no pending load, but a show already on screen still closes.
+// one ad unit. A show of a loaded ad opens it on the next frame and closes it on the one after; the
+// ad is used up by the show. A destroyed ad answers no pending load, but a show already on screen
+// still closes.
 using System;
 using GoogleMobileAds.Common;
 
@@ -28,53 +28,34 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (destroyed)
+            AdCallbacks.Load(adUnitId, () => destroyed, () =>
             {
-                return;
-            }
-            bool fills = AdCallbacks.Fills;
-            AdCallbacks.Later(() =>
-            {
-                if (destroyed)
-                {
-                    return;
-                }
-                if (fills)
-                {
-                    loaded = true;
-                    AdCallbacks.Print(adUnitId, "loaded");
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    AdCallbacks.Print(adUnitId, "failed to load (no fill)");
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-            });
+                loaded = true;
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }, e => OnAdFailedToLoad?.Invoke(this, e));
         }
 
         public bool IsLoaded()
         {
-            return loaded && !destroyed;
+            return loaded;
         }
 
         public void Show()
         {
-            if (!IsLoaded())
+            if (loaded)
             {
-                return;
+                loaded = false;
+                AdCallbacks.Later(() =>
+                {
+                    AdCallbacks.Print(adUnitId, "opened");
+                    OnAdOpening?.Invoke(this, EventArgs.Empty);
+                }, 1);
+                AdCallbacks.Later(() =>
+                {
+                    AdCallbacks.Print(adUnitId, "closed");
+                    OnAdClosed?.Invoke(this, EventArgs.Empty);
+                }, 2);
             }
-            loaded = false;
-            AdCallbacks.Later(() =>
-            {
-                AdCallbacks.Print(adUnitId, "opened");
-                OnAdOpening?.Invoke(this, EventArgs.Empty);
-            }, 1);
-            AdCallbacks.Later(() =>
-            {
-                AdCallbacks.Print(adUnitId, "closed");
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            }, 2);
         }
 
         public void Destroy()

@@ -71,12 +71,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            while (go.transform.parent != null)
-            {
-                go = go.transform.parent.gameObject;
-            }
-            go.dontDestroyOnLoad = true;
+            Engine.Root(target as GameObject ?? (target as Component).gameObject).dontDestroyOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -112,10 +107,6 @@ namespace UnityEngine
         public bool activeInHierarchy
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
-
-        public GameObject() : this("New Game Object")
-        {
         }
 
         public GameObject(string name, params Type[] components)

@@ -202,7 +202,7 @@ namespace UnityStandIn
             pendingScene = index;
         }
 
-        static GameObject Root(GameObject go)
+        internal static GameObject Root(GameObject go)
         {
             Transform t = go.transform;
             while (t.parent != null)

@@ -157,7 +157,7 @@ public class VehicleSelection : MonoBehaviour
 					active_index = i;
 				}
 			}
-			if (PlayerPrefs.GetInt ("playerCash") > bike_prices [active_index]) {	
+			if (PlayerPrefs.GetInt ("playerCash") >= bike_prices [active_index]) {	
 				PlayerPrefs.SetInt ("playerCash", PlayerPrefs.GetInt ("playerCash")-bike_prices[active_index]);	
 				texts [0].text = PlayerPrefs.GetInt ("playerCash").ToString ();
 				PlayerPrefs.SetInt ("unlockBike" + active_index, 1);

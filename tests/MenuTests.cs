@@ -107,7 +107,7 @@ public class MenuTests
         using (Launch game = new Launch())
         {
             game.ToMainMenu();
-            PlayerPrefs.SetInt("playerCash", 20000);
+            PlayerPrefs.SetInt("playerCash", 15000);
             Launch.Tap("MainMenu", "btnEvents", "play");
             Launch.Tap("VehicleSelection", "btnEvent", "back");
             Assert.Equal("MainMenu", Engine.SceneName);
@@ -119,8 +119,9 @@ public class MenuTests
             Assert.Equal("15000", screen.texts[1].text);
             Assert.True(screen.btns[1].activeSelf);
             Launch.Tap("VehicleSelection", "btnEvent", "buy");
-            Assert.Equal(5000, PlayerPrefs.GetInt("playerCash"));
-            Assert.Equal("5000", screen.texts[0].text);
+            // Cash equal to the price is enough and leaves nothing.
+            Assert.Equal(0, PlayerPrefs.GetInt("playerCash"));
+            Assert.Equal("0", screen.texts[0].text);
             Assert.Equal(1, PlayerPrefs.GetInt("unlockBike1"));
             Assert.False(screen.lock_bikes[1].activeSelf);
 

@@ -118,6 +118,7 @@ class CAAdColonyInterstitial : AdNetwork
         if (ad_.ZoneId == interstitialZoneID)
         {
             Ad = null;
+            isAdLoaded = RequestState.Idle;
       
 
         }

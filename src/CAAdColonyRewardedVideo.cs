@@ -120,6 +120,7 @@ class CAAdColonyRewardedVideo : AdNetwork
         if (ad_.ZoneId == rewardedZoneID)
         {
             Ad = null;
+            isAdLoaded = RequestState.Idle;
 
 
         }

@@ -64,6 +64,10 @@ public class CAFacebookNative : AdNetwork
 	}
 	public override bool showAd()
 	{
+		if (nativeAd)
+		{
+			nativeAd.Dispose();
+		}
 		nativeAd = new NativeAd(adIDs[CAConstants.ADUNIT_ID]);
 		nativeAd.RegisterGameObject(unityGameObject);
 		nativeAd.NativeAdDidLoad += HandleNativeAdDidLoad;

@@ -24,6 +24,10 @@ public class CAFacebookRewardedVideo : AdNetwork
     public override void requestAd(PlaceholderName placeholder = PlaceholderName.None)
     {
         // Setting up the RewardedVideoAd delegate
+        if (this.rewardedVideoAd != null)
+        {
+            this.rewardedVideoAd.Dispose();
+        }
         this.rewardedVideoAd = new RewardedVideoAd(adIDs[CAConstants.ADUNIT_ID]);
 
         // Register the Callbacks

@@ -48,6 +48,7 @@ public class CrossPromotionController : MonoBehaviour
 	}
 	void OnDisable()
 	{
-		CPPlugin.instance.HideAdButton ();
+		if (CPPlugin.instance)
+			CPPlugin.instance.HideAdButton ();
 	}
 }

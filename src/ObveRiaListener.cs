@@ -36,6 +36,7 @@ public class ObveRiaListener : MonoBehaviour
 			
 			if (ev.Contains("REWARDAPPROVEDINFO"))
         	{
+        		ObveRia.Instance.onRewardedVideoAdCompleted(AdNetworkName.APPLOVINREWARDEDVIDEO);
         	}
         	else if (ev.Contains("LOADEDREWARDED"))
         	{
@@ -53,7 +54,6 @@ public class ObveRiaListener : MonoBehaviour
         	}
         	else if (ev.Contains("HIDDENREWARDED"))
         	{
-        		ObveRia.Instance.onRewardedVideoAdCompleted(AdNetworkName.APPLOVINREWARDEDVIDEO);
         	}
         	
         	if (ev.Contains("LOADEDBANNER"))
@@ -281,7 +281,6 @@ public class ObveRiaListener : MonoBehaviour
 		// Fired when any rewarded video is dismissed and control has been returned to the app.
 		public void didCloseRewardedVideoEvent(string location) 
 		{
-			ObveRia.Instance.onRewardedVideoAdCompleted(AdNetworkName.OBVERIAREWARDEDVIDEO);
 			ObveRia.Instance.onAdClosed(AdNetworkName.OBVERIAREWARDEDVIDEO, AdFormat.REWARDED);
 		}
 		public void didClickRewardedVideoEvent(string location) 

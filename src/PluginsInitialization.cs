@@ -58,6 +58,11 @@ public class PluginsInitialization : MonoBehaviour
     }
 
 
+    private void OnDestroy()
+    {
+        ObveRia.onObveRiaInitializationSuccess -= onObveRiaInitialization;
+    }
+
     private void onObveRiaInitialization()
     {
         isPluginInitialized = true;

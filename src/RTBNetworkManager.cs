@@ -51,6 +51,11 @@ public class RTBNetworkManager
         string compressedJson = CAAdnetworkUtils.CompressJson(rtbRequestJson.ToString());
 
         WWW www = NetworkCall(3, compressedJson);
+        if (www == null)
+        {
+            RTBManager.Instance.onRequestFailed(requestedAdType, sceneIndex);
+            yield break;
+        }
 
         float timer = 0f;
         float timeOut = 3f;
@@ -76,6 +81,7 @@ public class RTBNetworkManager
         else
         {
             string responsestring = getResponseString(www);
+            www.Dispose();
             JSONNode rtbResponse = JSON.Parse(responsestring);
 
             if (rtbResponse != null)

@@ -121,7 +121,8 @@ public class AdTests
     // The garage's video (slot 3), watched twice: each reward pays 3000 and reloads the garage,
     // and each show loads the slot again. Priority starts with AdColony and moves on to AppLovin
     // when AdColony has no fill; round robin falls back on Audience Network; RTB takes the order
-    // from the server (AppLovin first).
+    // from the server (AppLovin first). AppLovin hiding a video it approved no reward for (one
+    // skipped early) pays nothing.
     [Theory]
     [InlineData(ObveRiaShowAdMechanism.Priority, "", "[AdColony] vz0000000000000000002: opened")]
     [InlineData(ObveRiaShowAdMechanism.Priority, "AdColony", "[AppLovin] rewarded: opened")]
@@ -135,6 +136,8 @@ public class AdTests
             Launch.Tap("MainMenu", "btnEvents", "play");
             Launch.Wait(0.1f);
             int cash = PlayerPrefs.GetInt("playerCash");
+            Host.Find("ObveRia").SendMessage("onAppLovinEventReceived", "HIDDENREWARDED");
+            Assert.Equal(cash, PlayerPrefs.GetInt("playerCash"));
             for (int watched = 1; watched <= 2; watched++)
             {
                 Launch.Tap("VehicleSelection", "ShowVid");
@@ -195,6 +198,10 @@ public class AdTests
             int[] rewarded = rtb["4"]["2"].AsArray().Select(n => (int)n).ToArray();
             Assert.Equal(serverUp ? rewarded : settingsRewarded, Manager.scenesArray[3].rewardedVideoDetails.networkList.Select(n => (int)n));
             Assert.True(Manager.isRewardedVideoAvailable(3));
+            // Slot 0 has no rewarded networks in the settings.
+            ObveRia.Instance.LoadRewarded(0);
+            Launch.Wait(0.1f);
+            Assert.DoesNotContain("Exception", game.Output);
         }
     }
 

@@ -270,6 +270,7 @@ namespace ObveRia_Internal
                 AdNetwork obveRiaAdNetwork = adNetworkFactory.getAdNetworkInstance(AdNetworkName.OBVERIA);
                 if (obveRiaAdNetwork != null)
                 {
+                    adNetworksObjHashTable[AdNetworkName.OBVERIA] = obveRiaAdNetwork;
                     CALogManager.Instance.Log(CALogManager.LogType.DEV, GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "Initializing ad " + obveRiaAdNetwork.networkName);
                     ObveRia.Instance.StartCoroutine(obveRiaAdNetwork.initialize(listenerObjectName, uniqueDeviceID, userConsent));
                 }
@@ -546,6 +547,11 @@ namespace ObveRia_Internal
 
             CAScene currentScene = scenesArray[index];
 
+            if (currentScene.rewardedVideoDetails.networkList.Length == 0)
+            {
+                return;
+            }
+
             currentScene.rewardedVideoDetails.Count = 0;
 
             AdNetworkName rewardedNetwork = ((AdNetworkName)currentScene.rewardedVideoDetails.networkList[currentScene.rewardedVideoDetails.Count]);
@@ -800,6 +806,11 @@ namespace ObveRia_Internal
         private void saveAdNetworkClick(AdNetworkName type, AdFormat format)
         {
             AdNetwork adNetwork = (AdNetwork)adNetworksObjHashTable[type];
+
+            if (adNetwork.shownForSceneIndex == -1)
+            {
+                return;
+            }
 
             CAScene currentScene = scenesArray[adNetwork.shownForSceneIndex];
 

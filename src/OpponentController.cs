@@ -120,6 +120,7 @@ public class OpponentController : MonoBehaviour
         aproachingAngle = Vector3.Angle(target.forward, vector);
         requiredSpeed = Mathf.Lerp(topSpeed, topSpeed * cautionSpeed, cautionRequired);
         offsetTargetPos = target.position;
+        currentSpeed = bike_controller.speed * 3.6f;
         throttleSensitvity = ((requiredSpeed < currentSpeed) ? brakeSensitivity : accelerationSensitivity);
         throttle = Mathf.Clamp((requiredSpeed - currentSpeed) * throttleSensitvity, -1f, 1f);
         throttle *= 1f - accelerationWander + Mathf.PerlinNoise(Time.time * accelerationFluctationRate, randomValue) * accelerationWander;

@@ -100,7 +100,7 @@ public class TriggerDetector : MonoBehaviour
                 gameObject.GetComponent<OpponentController>().currWaypointIndex = other.transform.GetSiblingIndex() + 1;
                 gameObject.GetComponent<OpponentController>().wayPointIndex = other.transform.GetSiblingIndex() + 1;
 
-                if (gameObject.GetComponent<OpponentController>().currWaypointIndex > gameObject.GetComponent<OpponentController>().waypoints.Length)
+                if (gameObject.GetComponent<OpponentController>().currWaypointIndex >= gameObject.GetComponent<OpponentController>().waypoints.Length)
                 {
                     gameObject.GetComponent<OpponentController>().currWaypointIndex = 0;
                 }

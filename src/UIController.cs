@@ -56,7 +56,7 @@ public class UIController : MonoBehaviour
 	{
 		timer = timer+Time.deltaTime;
 		{
-            if (Input.GetKey(KeyCode.LeftControl))
+            if (Input.GetKeyDown(KeyCode.LeftControl))
             {
                 stickEvent(true);
             }

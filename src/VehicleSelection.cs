@@ -198,7 +198,7 @@ public class VehicleSelection : MonoBehaviour
     }
 	void lockBikeFunction(int val)
 	{
-		
+		btns [0].SetActive (false);
 		btns [1].SetActive (true);
 		texts [1].text = bike_prices [val].ToString ();
 		activatingBike (val);

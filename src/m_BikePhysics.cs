@@ -22,7 +22,7 @@ public class m_BikePhysics : MonoBehaviour
     void SetupRigidbody()
     {
         rigid = GetComponent<Rigidbody>();
-        rigid.centerOfMass = centerOfMass.transform.position;
+        rigid.centerOfMass = transform.InverseTransformPoint(centerOfMass.transform.position);
         rigid.constraints = RigidbodyConstraints.FreezeRotationZ;
         //Air resistance ((less==more speed))
         rigid.drag = 0.01f;

@@ -118,6 +118,7 @@ public class MenuTests
             Assert.True(screen.bikes[1].activeSelf && !screen.bikes[0].activeSelf);
             Assert.Equal("15000", screen.texts[1].text);
             Assert.True(screen.btns[1].activeSelf);
+            Assert.False(screen.btns[0].activeSelf);
             Launch.Tap("VehicleSelection", "btnEvent", "buy");
             // Cash equal to the price is enough and leaves nothing.
             Assert.Equal(0, PlayerPrefs.GetInt("playerCash"));
@@ -130,7 +131,8 @@ public class MenuTests
             Launch.Tap("VehicleSelection", "btnEvent", "buy");
             Assert.Equal(0, PlayerPrefs.GetInt("unlockBike2"));
 
-            Launch.Tap("VehicleSelection", "bikeSelectionEvents", "1");
+            Launch.Tap("VehicleSelection", "unlockBikeEvents", "1");
+            Assert.True(screen.btns[0].activeSelf);
             Launch.Tap("VehicleSelection", "btnEvent", "play");
             Assert.Equal(1, PlayerPrefs.GetInt("currentPlayer"));
             Assert.Equal("ModeSelection", Engine.SceneName);

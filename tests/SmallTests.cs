@@ -54,7 +54,7 @@ public class SmallTests
             Assert.Equal(3000f * Engine.Step, physics.rear.motorTorque, 3);
             Assert.Equal(-15f, physics.front.steerAngle, 3);
             Assert.Equal(RigidbodyConstraints.FreezeRotationZ, physics.rigid.constraints);
-            Near(physics.centerOfMass.transform.position, physics.rigid.centerOfMass);
+            Near(physics.centerOfMass.transform.localPosition, physics.rigid.centerOfMass);
 
             StickBehavior holder = player.GetComponentInChildren<StickBehavior>();
             Rigidbody held = holder.transform.GetChild(0).GetComponent<Rigidbody>();

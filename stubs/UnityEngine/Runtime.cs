@@ -58,6 +58,7 @@ namespace UnityStandIn
             contacts.Clear();
             Input.down.Clear();
             Input.wasDown.Clear();
+            Input.pressed.Clear();
             Input.released.Clear();
             Input.axes.Clear();
             Time.Reset();

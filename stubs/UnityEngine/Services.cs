@@ -42,6 +42,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> wasDown = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
@@ -49,6 +50,11 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key)
         {
             return down.Contains(key);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return pressed.Contains(key);
         }
 
         public static bool GetKeyUp(KeyCode key)
@@ -62,9 +68,13 @@ namespace UnityEngine
             return axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
-        // Called at the start of each frame: a key let go since the last frame is "up" for this frame.
+        // Called at the start of each frame: a key pressed or let go since the last frame is "down"
+        // or "up" for this frame.
         internal static void NextFrame()
         {
+            pressed.Clear();
+            pressed.UnionWith(down);
+            pressed.ExceptWith(wasDown);
             released.Clear();
             foreach (KeyCode key in wasDown)
             {

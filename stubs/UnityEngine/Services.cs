@@ -47,11 +47,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> wasDown = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static bool GetKey(KeyCode key)
-        {
-            return down.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return pressed.Contains(key);

@@ -1,4 +1,3 @@
-//filename= PanelManager.cs
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

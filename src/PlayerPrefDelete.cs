@@ -1,4 +1,3 @@
-//filename=PlayerPrefDelete.cs
 using UnityEngine;
 
 public class PlayerPrefDelete : MonoBehaviour

@@ -1,4 +1,3 @@
-//filename = PlayersSpawnManager.cs
 using UnityEngine;
 
 public class PlayersSpawnManager : MonoBehaviour

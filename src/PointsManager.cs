@@ -1,4 +1,3 @@
-//filename=PointsManager.cs
 using UnityEngine;
 
 public class PointsManager : MonoBehaviour

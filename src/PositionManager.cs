@@ -1,4 +1,3 @@
-//filename = PositionManager.cs
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-//filename = RaceManager.cs
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-//filename=SoundMusicController.cs
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-//filename=TimeManager.cs
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-//filename=TrackManager.cs
 using UnityEngine;
 
 public class TrackManager : MonoBehaviour

@@ -1,4 +1,3 @@
-//filename=TrackSelection.cs
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

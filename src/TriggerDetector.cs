@@ -1,4 +1,3 @@
-//filename=TriggerDetector.cs
 using UnityEngine;
 
 public class TriggerDetector : MonoBehaviour

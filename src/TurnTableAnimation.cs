@@ -1,4 +1,3 @@
-//filename=TurnTableAnimation.cs
 using UnityEngine;
 
 public class TurnTableAnimation : MonoBehaviour

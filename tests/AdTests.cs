@@ -1,4 +1,4 @@
-// Jobs 3 to 9: the ad-mediation SDK as the screens call it; job 20: the Android helpers.
+// The ad-mediation SDK as the screens call it, then the Android helpers.
 using System;
 using System.IO;
 using System.Linq;
@@ -280,7 +280,7 @@ public class AdTests
         }
     }
 
-    #region Job 20: Android helpers
+    #region Android helpers
 
     [Fact]
     public void ZipThenUnzipGivesBackTheFiles()

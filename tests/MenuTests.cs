@@ -1,4 +1,4 @@
-// Jobs 10 to 14 and 18: the main menu, the selection screens and the cross promotion.
+// The main menu, the selection screens and the cross promotion.
 using System;
 using ConsoliDLL;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 15 to 17 and the bikes: races on the GamePlay scene, ridden as a player rides them.
+// Races on the GamePlay scene, ridden as a player rides them, and the bikes.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

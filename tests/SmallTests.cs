@@ -1,4 +1,4 @@
-// Job 19: the small behaviours, where the scenes hold them.
+// The small behaviours, where the scenes hold them.
 using UnityEngine;
 using UnityStandIn;
 using Xunit;

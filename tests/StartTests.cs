@@ -1,4 +1,4 @@
-// Jobs 1 and 2: the splash and the consent screen.
+// The splash and the consent screen.
 using UnityEngine;
 using UnityStandIn;
 using Xunit;

@@ -26,10 +26,10 @@ class CAAdColonyInterstitial : AdNetwork
         AdColony.Ads.OnExpiring += HandleOnExpiring;
         AdColony.Ads.OnClicked += HandleOnClicked;
 
-        interstitialZoneID = adIDs["adUnitID"];
-        string rewardedZoneID = adIDs["extraID_1"];
+        interstitialZoneID = adIDs[CAConstants.ADUNIT_ID];
+        string rewardedZoneID = adIDs[CAConstants.EXTRA_ID_1];
 
-        CAAdColonyManager.Instance.initialize(adIDs["appID"], interstitialZoneID, rewardedZoneID, userConsent);
+        CAAdColonyManager.Instance.initialize(adIDs[CAConstants.ADAPP_ID], interstitialZoneID, rewardedZoneID, userConsent);
 
         adOptions = new AdColony.AdOptions();
         adOptions.ShowPrePopup = false;

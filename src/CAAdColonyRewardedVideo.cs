@@ -26,10 +26,10 @@ class CAAdColonyRewardedVideo : AdNetwork
         AdColony.Ads.OnRewardGranted += HandleOnRewardGranted;
 
 
-        rewardedZoneID = adIDs["adUnitID"];
-        string interstitialZoneID = adIDs["extraID_1"];
+        rewardedZoneID = adIDs[CAConstants.ADUNIT_ID];
+        string interstitialZoneID = adIDs[CAConstants.EXTRA_ID_1];
 
-        CAAdColonyManager.Instance.initialize(adIDs["appID"], interstitialZoneID, rewardedZoneID, userConsent);
+        CAAdColonyManager.Instance.initialize(adIDs[CAConstants.ADAPP_ID], interstitialZoneID, rewardedZoneID, userConsent);
 
 
         adOptions = new AdColony.AdOptions();

@@ -14,7 +14,7 @@ class CAAdmobBannerAd : AdNetwork
     public override IEnumerator initialize(string gameObjectName, string deviceID, bool userConsent = true)
     {
 
-        CAAdmob.Instance.initialize(adIDs["appID"]);
+        CAAdmob.Instance.initialize(adIDs[CAConstants.ADAPP_ID]);
         CAAdmob.Instance.setUserConsent(userConsent);
         yield return "success";
     }
@@ -73,7 +73,7 @@ class CAAdmobBannerAd : AdNetwork
                 AdMobSize = GoogleMobileAds.Api.AdSize.Banner;
                 break;
         }
-        bannerView = new BannerView(adIDs["adUnitID"], AdMobSize, AdMobPosition);
+        bannerView = new BannerView(adIDs[CAConstants.ADUNIT_ID], AdMobSize, AdMobPosition);
 
         // Called when an ad request has successfully loaded.
         bannerView.OnAdLoaded += HandleBannerAdLoaded;

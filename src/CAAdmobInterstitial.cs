@@ -21,7 +21,7 @@ class CAAdmobInterstitial : AdNetwork
         try
         {
 
-            CAAdmob.Instance.initialize(adIDs["appID"]);
+            CAAdmob.Instance.initialize(adIDs[CAConstants.ADAPP_ID]);
             CAAdmob.Instance.setUserConsent(userConsent);
             isInitialized = true;
         }
@@ -47,7 +47,7 @@ class CAAdmobInterstitial : AdNetwork
             interstitial.Destroy();
         }
         // Initialize an InterstitialAd.
-        interstitial = new GoogleMobileAds.Api.InterstitialAd(adIDs["adUnitID"]);
+        interstitial = new GoogleMobileAds.Api.InterstitialAd(adIDs[CAConstants.ADUNIT_ID]);
         // Called when an ad request has successfully loaded.
         interstitial.OnAdLoaded += HandleInterstitialLoaded;
         // Called when an ad request failed to load.

@@ -125,7 +125,7 @@ public class OpponentController : MonoBehaviour
         throttle = Mathf.Clamp((requiredSpeed - currentSpeed) * throttleSensitvity, -1f, 1f);
         throttle *= 1f - accelerationWander + Mathf.PerlinNoise(Time.time * accelerationFluctationRate, randomValue) * accelerationWander;
         steerVector = base.transform.InverseTransformPoint(offsetTargetPos);
-        targetAngle = Mathf.Atan2(steerVector.x, steerVector.z) * 57.29578f;
+        targetAngle = Mathf.Atan2(steerVector.x, steerVector.z) * Mathf.Rad2Deg;
         if (targetAngle > 150f)
         {
             targetAngle = 0.2f;

@@ -42,7 +42,7 @@ public class RTBNetworkManager
     {
         JSONClass rtbRequestJson = new JSONClass();
         rtbRequestJson.Add("package", (ObveRia.Instance.bundleIdentifier).ToString());
-        rtbRequestJson.Add("sdkVersion", "91");
+        rtbRequestJson.Add("sdkVersion", CAConstants.sdkVersionID);
         rtbRequestJson["region"] = PlayerPrefs.GetString("ObveRia_Region", "");
         rtbRequestJson["store"].AsInt = (int)ObveRia.Instance.platform;
         rtbRequestJson["sceneID"].AsInt = (int)sceneID;

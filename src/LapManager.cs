@@ -247,8 +247,7 @@ public class LapManager : MonoBehaviour
         ui_manager.fail_cash_text.text = PlayerPrefs.GetInt("playerCash").ToString();
         soundOff();
         // The progression event carries the mode, level and track as readable strings.
-        GAProgressionStatus fail = GAProgressionStatus.Fail;
-        GameAnalytics.NewProgressionEvent(fail, "Mode: " + PlayerPrefs.GetInt("currentMode").ToString(), "Level: " + LevelSelection.selected_level.ToString(), "Track: " + PlayerPrefs.GetInt("selectedTrack").ToString());
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Fail, "Mode: " + PlayerPrefs.GetInt("currentMode").ToString(), "Level: " + LevelSelection.selected_level.ToString(), "Track: " + PlayerPrefs.GetInt("selectedTrack").ToString());
 
     }
 

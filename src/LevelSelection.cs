@@ -15,7 +15,6 @@ public class LevelSelection : MonoBehaviour
     public AudioClip button;
     void Start()
     {
-        int cycle = PlayerPrefs.GetInt("cycle");
         soundSetting();
         musicSetting();
         activatingPanel(0);

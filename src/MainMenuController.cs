@@ -25,11 +25,9 @@ public class MainMenuController : MonoBehaviour
         {
             unlock_all_btn.SetActive(false);
         }
-        int cycle = PlayerPrefs.GetInt("cycle");
     }
     void Start()
     {
-        int cycle = PlayerPrefs.GetInt("cycle");
         sound_source = gameObject.GetComponent<AudioSource>();
         StartCoroutine("unlockAllSprites");
         activatingPanels(0);

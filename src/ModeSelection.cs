@@ -59,7 +59,6 @@ public class ModeSelection : MonoBehaviour
     {
         saveEnergyRefillTime();
         check_time = false;
-        int cycle = PlayerPrefs.GetInt("cycle");
         activatingPanels(0);
         soundSetting();
         musicSetting();

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class OpponentController : MonoBehaviour
 {
-    private OpponentController.AiState aiState = OpponentController.AiState.FollowingPath;
+    private AiState aiState = AiState.FollowingPath;
     public GameObject waypoint_container;
 
     public GameObject[] waypoints;
@@ -59,7 +59,7 @@ public class OpponentController : MonoBehaviour
     private float avoidOffset = 0f;
     private Transform target;
     private bool brakezone;
-    public enum AiState : int
+    public enum AiState
     {
         FollowingPath,
         Overtaking
@@ -115,16 +115,15 @@ public class OpponentController : MonoBehaviour
             currWaypointIndex = 0;
         }
         target = waypoints[currWaypointIndex].transform;
-        Vector3 vector = transform.forward;
         requiredSpeed = topSpeed;
-        aproachingAngle = Vector3.Angle(target.forward, vector);
+        aproachingAngle = Vector3.Angle(target.forward, transform.forward);
         requiredSpeed = Mathf.Lerp(topSpeed, topSpeed * cautionSpeed, cautionRequired);
         offsetTargetPos = target.position;
         currentSpeed = bike_controller.speed * 3.6f;
         throttleSensitvity = ((requiredSpeed < currentSpeed) ? brakeSensitivity : accelerationSensitivity);
         throttle = Mathf.Clamp((requiredSpeed - currentSpeed) * throttleSensitvity, -1f, 1f);
         throttle *= 1f - accelerationWander + Mathf.PerlinNoise(Time.time * accelerationFluctationRate, randomValue) * accelerationWander;
-        steerVector = base.transform.InverseTransformPoint(offsetTargetPos);
+        steerVector = transform.InverseTransformPoint(offsetTargetPos);
         targetAngle = Mathf.Atan2(steerVector.x, steerVector.z) * Mathf.Rad2Deg;
         if (targetAngle > 150f)
         {

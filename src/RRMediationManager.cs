@@ -28,7 +28,6 @@ public class RRMediationManager : MediationManager {
     }
 
     private void showInterstitialWithRoundRobin(CAScene currentScene, int index) {
-        PlaceholderName currentPlaceholderName = currentScene.placeholderName;
         AdNetworkName currentAdNetworkName = (AdNetworkName)currentScene.interstitialAndVideoDetails.networkList[currentScene.interstitialAndVideoDetails.Count];
         if (currentAdNetworkName.Equals(AdNetworkName.EMPTY)) {
             currentScene.interstitialAndVideoDetails.Count = (currentScene.interstitialAndVideoDetails.Count + 1) % currentScene.interstitialAndVideoDetails.networkList.Length;
@@ -89,8 +88,8 @@ public class RRMediationManager : MediationManager {
             CAScene currentScene = scenesArray[index];
             PlaceholderName currentPlaceholderName = currentScene.placeholderName;
             if (currentScene.rewardedVideoDetails.networkList.Length != 0) {
-                AdNetworkNameRewardedVideo currentAdNetworkName = (AdNetworkNameRewardedVideo)currentScene.rewardedVideoDetails.networkList[currentScene.rewardedVideoDetails.Count];
-                AdNetworkNameRewardedVideo failOverAdNetworkName = (AdNetworkNameRewardedVideo)currentScene.rewardedVideoDetails.failOver;
+                AdNetworkNameRewardedVideo currentAdNetworkName = currentScene.rewardedVideoDetails.networkList[currentScene.rewardedVideoDetails.Count];
+                AdNetworkNameRewardedVideo failOverAdNetworkName = currentScene.rewardedVideoDetails.failOver;
                 if (currentAdNetworkName == AdNetworkNameRewardedVideo.EMPTY) {
                     currentScene.rewardedVideoDetails.Count = (currentScene.rewardedVideoDetails.Count + 1) % currentScene.rewardedVideoDetails.networkList.Length;
                     return isAvailable;

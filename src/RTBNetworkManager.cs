@@ -33,7 +33,7 @@ public class RTBNetworkManager
         NetworkLayer network = GameObject.FindObjectOfType<NetworkLayer>();
         if (network != null)
         {
-            return (network.syncWithServer(url, strJson));
+            return network.syncWithServer(url, strJson);
         }
         return null;
     }
@@ -41,7 +41,7 @@ public class RTBNetworkManager
     IEnumerator getAdNetworksListFromAPI(AdFormat requestedAdType, int sceneIndex, PlaceholderName sceneID)
     {
         JSONClass rtbRequestJson = new JSONClass();
-        rtbRequestJson.Add("package", (ObveRia.Instance.bundleIdentifier).ToString());
+        rtbRequestJson.Add("package", ObveRia.Instance.bundleIdentifier);
         rtbRequestJson.Add("sdkVersion", CAConstants.sdkVersionID);
         rtbRequestJson["region"] = PlayerPrefs.GetString("ObveRia_Region", "");
         rtbRequestJson["store"].AsInt = (int)ObveRia.Instance.platform;

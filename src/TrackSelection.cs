@@ -22,7 +22,6 @@ public class TrackSelection : MonoBehaviour
     void Start()
     {
         LockTrackRVPanel(false);
-        int cycle = PlayerPrefs.GetInt("cycle");
 
         HighlightBtn();
         soundSetting();

@@ -43,7 +43,6 @@ public class VehicleSelection : MonoBehaviour
     public BikeSpecs[] bike_specs;
 	void Start()
 	{
-		int cycle_index = PlayerPrefs.GetInt ("cycle");
         saveEnergyRefillTime();
 
 

@@ -285,7 +285,6 @@ namespace ObveRia_Internal
         {
             for (int i = 0; i < scenesArray.Length; i++)
             {
-                CAScene currentScene = scenesArray[i];
                 RTBManager.Instance.fetchAdNetworkFromAPI(i, AdFormat.INTERSTITIAL);
             }
         }
@@ -651,9 +650,7 @@ namespace ObveRia_Internal
                 {
                     CAScene currentScene = scenesArray[sceneIndex];
 
-                    AdNetwork nativeAdNetwork = null;
-                        nativeAdNetwork =
-                            (AdNetwork) adNetworksObjHashTable[(AdNetworkName) currentScene.nativeDetails.adType];
+                    AdNetwork nativeAdNetwork = (AdNetwork)adNetworksObjHashTable[(AdNetworkName)currentScene.nativeDetails.adType];
 
                     if (nativeAdNetwork != null)
                     {
@@ -679,9 +676,7 @@ namespace ObveRia_Internal
                     {
                         CAScene currentScene = scenesArray[sceneIndex];
 
-                        AdNetwork nativeAdNetwork = null;
-                            nativeAdNetwork =
-                                (AdNetwork) adNetworksObjHashTable[(AdNetworkName) currentScene.nativeDetails.adType];
+                        AdNetwork nativeAdNetwork = (AdNetwork)adNetworksObjHashTable[(AdNetworkName)currentScene.nativeDetails.adType];
 
                         if (nativeAdNetwork != null)
                         {
@@ -707,9 +702,7 @@ namespace ObveRia_Internal
                     {
                         CAScene currentScene = scenesArray[sceneIndex];
 
-                        AdNetwork currentNetwork = null;
-                            currentNetwork = (AdNetwork) adNetworksObjHashTable[
-                                (AdNetworkName) currentScene.nativeDetails.adType];
+                        AdNetwork currentNetwork = (AdNetwork)adNetworksObjHashTable[(AdNetworkName)currentScene.nativeDetails.adType];
 
                         if (currentNetwork != null)
                         {
@@ -728,9 +721,7 @@ namespace ObveRia_Internal
                 {
                     CAScene currentScene = scenesArray[sceneIndex];
 
-                    AdNetwork nativeAdNetwork = null;
-                        nativeAdNetwork = (AdNetwork) adNetworksObjHashTable[
-                            (AdNetworkName) currentScene.nativeDetails.adType];
+                    AdNetwork nativeAdNetwork = (AdNetwork)adNetworksObjHashTable[(AdNetworkName)currentScene.nativeDetails.adType];
 
                     if (nativeAdNetwork != null)
                     {
@@ -756,9 +747,7 @@ namespace ObveRia_Internal
                     {
                         CAScene currentScene = scenesArray[index];
 
-                        AdNetwork nativeAdNetwork = null;
-                            nativeAdNetwork =
-                                (AdNetwork) adNetworksObjHashTable[(AdNetworkName) currentScene.nativeDetails.adType];
+                        AdNetwork nativeAdNetwork = (AdNetwork)adNetworksObjHashTable[(AdNetworkName)currentScene.nativeDetails.adType];
 
                         if (nativeAdNetwork != null)
                         {

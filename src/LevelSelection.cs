@@ -15,8 +15,8 @@ public class LevelSelection : MonoBehaviour
     public AudioClip button;
     void Start()
     {
-        soundSetting();
         musicSetting();
+        soundSetting();
         activatingPanel(0);
         levelSettings();
         if(PlayerPrefs.GetInt("currentMode")==0)
@@ -138,7 +138,7 @@ public class LevelSelection : MonoBehaviour
             }
         }
     }
-    private void soundSetting()
+    private void musicSetting()
     {
         if (PlayerPrefs.GetInt("music") == 0)
         {
@@ -150,7 +150,7 @@ public class LevelSelection : MonoBehaviour
         }
         
     }
-    private void musicSetting()
+    private void soundSetting()
     {
         if (PlayerPrefs.GetInt("sound") == 0)
         {

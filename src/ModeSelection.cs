@@ -60,8 +60,8 @@ public class ModeSelection : MonoBehaviour
         saveEnergyRefillTime();
         check_time = false;
         activatingPanels(0);
-        soundSetting();
         musicSetting();
+        soundSetting();
         Time.timeScale = 1;
         if (modeNumber == 1)
         {
@@ -186,7 +186,7 @@ public class ModeSelection : MonoBehaviour
         HighlightBtn();
     }
 
-    private void soundSetting()
+    private void musicSetting()
     {
         if(PlayerPrefs.GetInt("music")==0)
         {
@@ -197,7 +197,7 @@ public class ModeSelection : MonoBehaviour
             music_source.mute = true;
         }
     }
-    private void musicSetting()
+    private void soundSetting()
     {
         if (PlayerPrefs.GetInt("sound") == 0)
         {

@@ -24,8 +24,8 @@ public class TrackSelection : MonoBehaviour
         LockTrackRVPanel(false);
 
         HighlightBtn();
-        soundSetting();
         musicSetting();
+        soundSetting();
 
         if (track1 == 1)
         {
@@ -168,7 +168,7 @@ public class TrackSelection : MonoBehaviour
 
     }
 
-    void soundSetting()
+    void musicSetting()
     {
         if (PlayerPrefs.GetInt("music") == 0)
         {
@@ -178,7 +178,7 @@ public class TrackSelection : MonoBehaviour
             music_source.mute = true;
     }
 
-    void musicSetting()
+    void soundSetting()
     {
         if (PlayerPrefs.GetInt("sound") == 0)
         {

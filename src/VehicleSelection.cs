@@ -56,8 +56,8 @@ public class VehicleSelection : MonoBehaviour
 		}
 		vehicleSetting ();	
 		cashSetting ();
-		soundSetting ();
 		musicSetting ();
+		soundSetting ();
 
 
 		Time.timeScale = 1;
@@ -266,7 +266,7 @@ public class VehicleSelection : MonoBehaviour
 			}
 		}
 	}
-	void soundSetting()
+	void musicSetting()
     {
 		if (PlayerPrefs.GetInt ("music") == 0) {
 			music_source.mute = false;
@@ -274,7 +274,7 @@ public class VehicleSelection : MonoBehaviour
 			music_source.mute = true;
 		}
 	}
-	void musicSetting()
+	void soundSetting()
 	{
 		if (PlayerPrefs.GetInt ("sound") == 0) {
 			sound_source.mute = false;

@@ -27,7 +27,7 @@ public class LapManager : MonoBehaviour
     UIController ui_controller;
     public AudioSource music_source;
     AudioSource[] audio_source;
-    AudioSource[] audio_source1;
+    AudioSource[] enemy_audio_source;
     public AudioClip level_complete_clip;
     public AudioClip level_fail_clip;
     GameObject changing_sprite;
@@ -268,10 +268,10 @@ public class LapManager : MonoBehaviour
 
         for (int j = 0; j < enemy.transform.childCount; j++)
         {
-            audio_source1 = enemy.transform.GetChild(j).gameObject.GetComponentsInChildren<AudioSource>();
-            for (int k = 0; k < audio_source1.Length; k++)
+            enemy_audio_source = enemy.transform.GetChild(j).gameObject.GetComponentsInChildren<AudioSource>();
+            for (int k = 0; k < enemy_audio_source.Length; k++)
             {
-                audio_source1[k].mute = true;
+                enemy_audio_source[k].mute = true;
             }
         }
     }
@@ -286,10 +286,10 @@ public class LapManager : MonoBehaviour
 
         for (int j = 0; j < enemy.transform.childCount; j++)
         {
-            audio_source1 = enemy.transform.GetChild(j).gameObject.GetComponentsInChildren<AudioSource>();
-            for (int k = 0; k < audio_source1.Length; k++)
+            enemy_audio_source = enemy.transform.GetChild(j).gameObject.GetComponentsInChildren<AudioSource>();
+            for (int k = 0; k < enemy_audio_source.Length; k++)
             {
-                audio_source1[k].mute = false;
+                enemy_audio_source[k].mute = false;
             }
         }
     }

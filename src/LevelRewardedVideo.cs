@@ -72,13 +72,13 @@ public class LevelRewardedVideo : MonoBehaviour
     {
         if (shouldOpen)
         {
-            int a = 0;
+            int nextLevel = 0;
             if (PlayerPrefs.GetInt("currentMode") == 0)
-                a = PlayerPrefs.GetInt("mode1Level") + 2;
+                nextLevel = PlayerPrefs.GetInt("mode1Level") + 2;
             else if (PlayerPrefs.GetInt("currentMode") == 1)
-                a = PlayerPrefs.GetInt("mode2Level") + 2;
+                nextLevel = PlayerPrefs.GetInt("mode2Level") + 2;
 
-            levelRvPanelText.text = "WATCH A SHORT VIDEO AD TO UNLOCK LEVEL " + a;
+            levelRvPanelText.text = "WATCH A SHORT VIDEO AD TO UNLOCK LEVEL " + nextLevel;
         }
         
         levelRvPanel.SetActive(shouldOpen);

@@ -22,7 +22,7 @@ public class PlayersSpawnManager : MonoBehaviour
     private BikeControl bike_controller;
     private LapManager lap_manager;
     private AudioSource[] audio_source;
-    private AudioSource[] audio_source1;
+    private AudioSource[] opponent_audio_source;
     private int i;
 
     // Start is called before the first frame update
@@ -106,20 +106,20 @@ public class PlayersSpawnManager : MonoBehaviour
 
     void musicSetting(int index)
     {
-        audio_source1 = opponents.transform.GetChild(index).gameObject.GetComponentsInChildren<AudioSource>();
+        opponent_audio_source = opponents.transform.GetChild(index).gameObject.GetComponentsInChildren<AudioSource>();
 
         if (PlayerPrefs.GetInt("sound") == 0)
         {
-            for (int i = 0; i < audio_source1.Length; i++)
+            for (int i = 0; i < opponent_audio_source.Length; i++)
             {
-                audio_source1[i].mute = false;
+                opponent_audio_source[i].mute = false;
             }
         }
         else if (PlayerPrefs.GetInt("sound") == 1)
         {
-            for (int i = 0; i < audio_source1.Length; i++)
+            for (int i = 0; i < opponent_audio_source.Length; i++)
             {
-                audio_source1[i].mute = true;
+                opponent_audio_source[i].mute = true;
             }
         }
     }

@@ -52,7 +52,7 @@ public class PositionManager : MonoBehaviour
     {
 
 
-        bike_new_positions = bike_positioning.OrderByDescending(bike_positioning => bike_positioning.GetComponent<CheckPointController>().getCounter()).ToArray();
+        bike_new_positions = bike_positioning.OrderByDescending(bike => bike.GetComponent<CheckPointController>().getCounter()).ToArray();
 
 
         for (int j = 0; j < bike_new_positions.Length; j++)

@@ -39,7 +39,7 @@ public class VehicleSelection : MonoBehaviour
 	public Text unlockText;
 
 
-	private int temp;
+	private int shown_bike;
     public BikeSpecs[] bike_specs;
 	void Start()
 	{
@@ -114,7 +114,7 @@ public class VehicleSelection : MonoBehaviour
 
     public void bikeSelectionEvents(int val)
     {
-    	temp=val;
+    	shown_bike=val;
         sound_source.PlayOneShot(button);
         if (val == 0) {	
 			lockBikeFunction (val);
@@ -131,7 +131,7 @@ public class VehicleSelection : MonoBehaviour
 	}
 	public void unlockBikeEvents(int val)
 	{
-		temp=val;
+		shown_bike=val;
         sound_source.PlayOneShot(button);
         if (val == 0) {	
 			unlockBikeFunction (val);
@@ -368,7 +368,7 @@ public class VehicleSelection : MonoBehaviour
                 BikeUnlockTime[3].text = day.ToString("00") + " days" + " : " + hours.ToString("00") + ":" + min.ToString("00") + ":" + sec.ToString("00");
             }
         }
-		setBikeSpecs (temp);
+		setBikeSpecs (shown_bike);
     }
 
     private System.TimeSpan calculateTimeDifference()
@@ -377,8 +377,8 @@ public class VehicleSelection : MonoBehaviour
         if (!PlayerPrefs.HasKey("sysString")) return new System.TimeSpan();
 
         System.DateTime date = System.DateTime.Now;
-        System.DateTime darkestHourTime = System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString("sysString")));
-        return date.Subtract(darkestHourTime);
+        System.DateTime oldDate = System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString("sysString")));
+        return date.Subtract(oldDate);
     }
 
     public void saveEnergyRefillTime()

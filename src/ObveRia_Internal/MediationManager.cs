@@ -883,14 +883,14 @@ namespace ObveRia_Internal
 
                     if (!adName.Equals(AdNetworkName.EMPTY))
                     {
-                        AdNetwork temp_AdNetwork = (AdNetwork)adNetworksObjHashTable[adName];
+                        AdNetwork adNetwork = (AdNetwork)adNetworksObjHashTable[adName];
 
-                        if (temp_AdNetwork != null)
+                        if (adNetwork != null)
                         {
 
                             if (i == networkListCount - 1)
                             {
-                                temp_AdNetwork.isFailOver = true;
+                                adNetwork.isFailOver = true;
                             }
                             if (showAd(adName, index))
                             {
@@ -928,11 +928,11 @@ namespace ObveRia_Internal
                             break;
                         }
 
-                        AdNetwork temp_AdNetwork = (AdNetwork)adNetworksObjHashTable[adName];
+                        AdNetwork adNetwork = (AdNetwork)adNetworksObjHashTable[adName];
 
-                        if (temp_AdNetwork != null)
+                        if (adNetwork != null)
                         {
-                            if (temp_AdNetwork.isAdAvailable(placeholderName) == true)
+                            if (adNetwork.isAdAvailable(placeholderName) == true)
                             {
                                 status = true;
                             }
@@ -964,11 +964,11 @@ namespace ObveRia_Internal
                             break;
                         }
 
-                        AdNetwork temp_AdNetwork = (AdNetwork)adNetworksObjHashTable[(AdNetworkName)adName];
+                        AdNetwork adNetwork = (AdNetwork)adNetworksObjHashTable[(AdNetworkName)adName];
 
-                        if (temp_AdNetwork != null)
+                        if (adNetwork != null)
                         {
-                            if (temp_AdNetwork.isAdAvailable(placeholderName) == true)
+                            if (adNetwork.isAdAvailable(placeholderName) == true)
                             {
                                 status = true;
                             }

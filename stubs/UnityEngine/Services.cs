@@ -71,13 +71,8 @@ namespace UnityEngine
             pressed.UnionWith(down);
             pressed.ExceptWith(wasDown);
             released.Clear();
-            foreach (KeyCode key in wasDown)
-            {
-                if (!down.Contains(key))
-                {
-                    released.Add(key);
-                }
-            }
+            released.UnionWith(wasDown);
+            released.ExceptWith(down);
             wasDown.Clear();
             wasDown.UnionWith(down);
         }
